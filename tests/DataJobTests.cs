@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Data.Services.Client;
 using MyTableDataService;
 using SilverlightApplication1.ServiceReference1;
 using Xunit;

@@ -110,9 +110,13 @@ namespace SilverlightApplication1
         {
             try
             {
-                this.context.BeginSaveChanges((asyncResult) => { this.context.EndSaveChanges(asyncResult); }, null);
+                this.context.BeginSaveChanges((asyncResult) =>
+                {
+                    try { this.context.EndSaveChanges(asyncResult); }
+                    catch (Exception ex) { Deployment.Current.Dispatcher.BeginInvoke(() => MessageBox.Show(ex.Message)); }
+                }, null);
             }
-            catch { }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
 
     }

@@ -2,10 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
-
-
 using Telerik.Windows;
 using Telerik.Windows.Data;
 using System.Collections.Specialized;
